@@ -66,8 +66,8 @@ namespace Kinetic_Energy
 
             int count = (int) ((m_rows * m_cols) * 0.125);
 
-            int maxX = (int) (ClientSize.Height / m_size) - 1;
-            int maxY = (int) (ClientSize.Width / m_size) - 1;
+            int maxY = (int) (ClientSize.Height / m_size) - 1;
+            int maxX = (int) (ClientSize.Width / m_size) - 1;
             int dieCount = count * 10000;
             Random rnd = new Random();
 
@@ -82,26 +82,26 @@ namespace Kinetic_Energy
                 switch (rnd.Next(0, 4))
                 {
                     case 0:
-                        start = new Point(rnd.Next(2, maxY - 1), 1);
-                        target = new Point(start.X, rnd.Next(2, maxX - 1));
+                        start = new Point(rnd.Next(2, maxX - 1), 1);
+                        target = new Point(start.X, rnd.Next(2, maxY - 1));
                         inertia = new Point(0, 1);
                         break;
 
                     case 1:
-                        start = new Point(rnd.Next(2, maxY - 1), maxX - 1);
-                        target = new Point(start.X, rnd.Next(2, maxX - 1));
+                        start = new Point(rnd.Next(2, maxX - 1), maxY - 1);
+                        target = new Point(start.X, rnd.Next(2, maxY - 1));
                         inertia = new Point(0, -1);
                         break;
 
                     case 2:
-                        start = new Point(1, rnd.Next(2, maxX - 1));
-                        target = new Point(rnd.Next(2, maxY - 1), start.Y);
+                        start = new Point(1, rnd.Next(2, maxY - 1));
+                        target = new Point(rnd.Next(2, maxX - 1), start.Y);
                         inertia = new Point(1, 0);
                         break;
 
                     case 3:
-                        start = new Point(maxY - 1, rnd.Next(2, maxX - 1));
-                        target = new Point(rnd.Next(2, maxY - 1), start.Y);
+                        start = new Point(maxX - 1, rnd.Next(2, maxY - 1));
+                        target = new Point(rnd.Next(2, maxX - 1), start.Y);
                         inertia = new Point(-1, 0);
                         break;
                 }
